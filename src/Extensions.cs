@@ -5,6 +5,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using MigraDoc.DocumentObjectModel;
 using MigraDoc.DocumentObjectModel.Tables;
+using Font = System.Drawing.Font;
 
 namespace JALNOTIA.DatabaseDocumentatieGenerator.Model
 {

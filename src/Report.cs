@@ -11,7 +11,7 @@ namespace JALNOTIA.DatabaseDocumentatieGenerator.Model
         {
             // The file name carries the database name and a timestamp down to the minute, so runs
             // within the same minute share a file name.
-            ErrorFileName = $@"{databaseName}_{DateTime.Now:yyyyMMddhhmm}.error";
+            ErrorFileName = $@"{databaseName}_{DateTime.Now:yyyyMMddHHmm}.error";
         }
 
         public void ShowErrors(Configuration configuration)
