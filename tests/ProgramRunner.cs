@@ -2,6 +2,9 @@ using System;
 using System.IO;
 using System.Reflection;
 
+// Main sets the culture and the tests swap the console: one test at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace JALNOTIA.DatabaseDocumentatieGenerator.Tests
 {
     /// <summary>
