@@ -71,7 +71,7 @@ namespace JALNOTIA.DatabaseDocumentatieGenerator.Model
 
         private string LogoImage => OutputFolder + @"\Logo research institute.pdf";
 
-        private string CoverImage => OutputFolder + @"\cover.png";
+        private string CoverImage => Path.Combine(OutputFolder, "cover.png");
         public string DefaultFontName => "Calibri";
 
         public int DefaultFontSize => 11;

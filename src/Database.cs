@@ -2,6 +2,8 @@ using MigraDoc.DocumentObjectModel;
 using MigraDoc.DocumentObjectModel.Tables;
 using MigraDoc.Rendering;
 using MigraDoc.RtfRendering;
+using PdfSharp.Fonts;
+using PdfSharp.Snippets.Font;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -246,6 +248,8 @@ namespace JALNOTIA.DatabaseDocumentatieGenerator.Model
 
                 PdfSnippets.AddTableDiagramPdf(document.LastSection, tableName, configuration);
 
+                // PDFsharp resolves no font by itself; the package's failsafe resolver serves them all.
+                GlobalFontSettings.FallbackFontResolver ??= new FailsafeFontResolver();
                 var renderer = new PdfDocumentRenderer(true) {Document = document};
                 renderer.RenderDocument();
                 renderer.PdfDocument.Save(configuration.OutputFolder + @"\" + DatabaseName + ".pdf");

@@ -100,7 +100,7 @@ namespace JALNOTIA.DatabaseDocumentatieGenerator.Model
                     }
                     var hyperlink = new Hyperlink
                     {
-                        Name = url,
+                        Filename = url,
                         Type = HyperlinkType.Web
                     };
                     var formattedText = new FormattedText();

@@ -383,11 +383,11 @@ namespace JALNOTIA.DatabaseDocumentatieGenerator.Model
             {
                 paragraph.Format.AddTabStop("0.5cm", TabAlignment.Left);
                 paragraph.Format.AddTabStop("18.5cm", TabAlignment.Right, TabLeader.Dots);
-                // The link target is lowercased to match the bookmark set in AddTableIntroduction,
-                // while the page reference uses the title as given.
+                // The link target and the page reference are lowercased to match the bookmark set
+                // in AddTableIntroduction.
                 Hyperlink hyperlink = paragraph.AddHyperlink(title.ToLower());
                 hyperlink.AddText("\t" + title + "\t");
-                hyperlink.AddPageRefField(title);
+                hyperlink.AddPageRefField(title.ToLower());
             }
         }
 
@@ -566,6 +566,8 @@ namespace JALNOTIA.DatabaseDocumentatieGenerator.Model
             // Sizing uses the page setup of the table of contents section, and the returned image
             // is the same instance already added.
             GetResizedImage(databaseDiagram, sectionToc, databaseImage);
+
+            AddTitleToToc(sectionToc, "Database diagram", OutlineLevel.Level1);
         }
 
         public static void AddIntroduction(Document document, Section sectionToc, Configuration configuration, string description)
