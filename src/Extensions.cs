@@ -96,7 +96,7 @@ namespace JALNOTIA.DatabaseDocumentatieGenerator.Model
                     if (url.EndsWith("."))
                     {
                         url = url.Substring(0, endOfUrls[0].Length - 1);
-                        endString = ".";
+                        endString = ". ";
                     }
                     var hyperlink = new Hyperlink
                     {

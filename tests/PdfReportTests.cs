@@ -72,6 +72,8 @@ namespace JALNOTIA.DatabaseDocumentatieGenerator.Tests
 
             Assert.Equal(2, links.Count);
             Assert.Equal((HyperlinkType.Web, "https://example.com/shop"), (links[0].Type, links[0].Filename));
+            // The full stop after a web address keeps the space before the next word.
+            Assert.Equal(". ", ((Text)paragraph.Elements[2]).Content);
             Assert.Equal((HyperlinkType.Local, "product"), (links[1].Type, links[1].BookmarkName));
         }
 
