@@ -189,7 +189,10 @@ namespace JALNOTIA.DatabaseDocumentatieGenerator.Model
                     {                      
                         // The cover is decoded and re-encoded as PNG rather than copied byte for
                         // byte.
-                        Image.FromStream(coverImageStream).Save(CoverImage, ImageFormat.Png);
+                        using (var coverImage = Image.FromStream(coverImageStream))
+                        {
+                            coverImage.Save(CoverImage, ImageFormat.Png);
+                        }
                     }
                 }
             }

@@ -155,8 +155,7 @@ namespace JALNOTIA.DatabaseDocumentatieGenerator.Model
 
             foreach (var word in originalWords)
             {
-                // Exactly maxLength characters already counts as long, and such a word gets no
-                // trailing space, so it joins onto the next word.
+                // Exactly maxLength characters already counts as long.
                 if (maxLength != -1 && word.Length >= maxLength)
                 {
                     var wordWithWhiteSpace = new StringBuilder();
@@ -174,7 +173,7 @@ namespace JALNOTIA.DatabaseDocumentatieGenerator.Model
                         }
                         length++;
                     }
-                    newString.Append($"{wordWithWhiteSpace}");
+                    newString.Append($"{wordWithWhiteSpace} ");
                 }
                 else
                 {
@@ -215,8 +214,9 @@ namespace JALNOTIA.DatabaseDocumentatieGenerator.Model
             using (var image = new Bitmap(1, 1))
             {
                 using (var g = Graphics.FromImage(image))
+                using (var font = new Font(fontName, fontSize, FontStyle.Regular, GraphicsUnit.Point))
                 {
-                    var size = g.MeasureString(value, new Font(fontName, fontSize, FontStyle.Regular, GraphicsUnit.Point), 0, StringFormat.GenericTypographic);
+                    var size = g.MeasureString(value, font, 0, StringFormat.GenericTypographic);
 
                     // Subtracts 1.2pt per character from the GDI+ width, so for example a 100pt
                     // measurement of 10 characters gives 88pt.

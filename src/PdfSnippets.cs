@@ -448,7 +448,7 @@ namespace JALNOTIA.DatabaseDocumentatieGenerator.Model
         private static Image GetResizedImage(string tableDiagram, Section section, Image image, int scale = 80)
         {
             bool resized = false;
-            PdfSharp.Drawing.XImage ximage = PdfSharp.Drawing.XImage.FromFile(tableDiagram);
+            using PdfSharp.Drawing.XImage ximage = PdfSharp.Drawing.XImage.FromFile(tableDiagram);
             // Example: a 600 pt wide diagram at scale 70 becomes 420 pt wide.
             double width = ximage.PointWidth * scale / 100;
             double height = ximage.PointHeight * scale / 100;
