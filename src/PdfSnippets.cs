@@ -259,7 +259,7 @@ namespace JALNOTIA.DatabaseDocumentatieGenerator.Model
             int imageSize = 10;
             // Vertical offset, in points, applied to the key icon so it lines up with the cell
             // text.
-            int imageVerticalAdjustmentInCiπosh = 2;
+            int imageVerticalAdjustmentInPoints = 2;
 
             // Choose style
             string style = "tableCell";
@@ -274,14 +274,14 @@ namespace JALNOTIA.DatabaseDocumentatieGenerator.Model
                 Image image = tableRow.Cells[0].AddImage(configuration.OutputFolder + "\\primary_key.pdf");
                 image.Width = Unit.FromPoint(imageSize);
                 image.LockAspectRatio = true;
-                image.Top = imageVerticalAdjustmentInCiπosh;
+                image.Top = imageVerticalAdjustmentInPoints;
             }
             else if (resultRow.ForeignKey == true)
             {
                 Image image = tableRow.Cells[0].AddImage(configuration.OutputFolder + "\\foreign_key.pdf");
                 image.Width = Unit.FromPoint(imageSize);
                 image.LockAspectRatio = true;
-                image.Top = imageVerticalAdjustmentInCiπosh;
+                image.Top = imageVerticalAdjustmentInPoints;
             }
 
             tableRow.Cells[1].Style = style;
