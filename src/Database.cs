@@ -17,7 +17,7 @@ namespace JALNOTIA.DatabaseDocumentatieGenerator.Model
     /// </summary>
     public class Database
     {
-        private readonly DatabaseFactory _databasFactory = new DatabaseFactory();
+        private readonly DatabaseFactory _databaseFactory = new DatabaseFactory();
         private readonly IEnumerable<QueryResultRow> _result;
         private string DatabaseName { get; }
         private string DatabaseReportName { get;  }
@@ -38,9 +38,9 @@ namespace JALNOTIA.DatabaseDocumentatieGenerator.Model
             // error in Errors.
             if (Valid)
             {
-                _result = _databasFactory.QueryResult(Server, DatabaseName);
+                _result = _databaseFactory.QueryResult(Server, DatabaseName);
 
-                var databaseLevelDocumentation = _databasFactory.GetDatabaseLevelDocumentation(Server, DatabaseName);
+                var databaseLevelDocumentation = _databaseFactory.GetDatabaseLevelDocumentation(Server, DatabaseName);
                 // An empty db_name or description property leaves the report name or description
                 // null, so the raw database name is used instead.
                 if (!string.IsNullOrEmpty(databaseLevelDocumentation.DatabaseName))

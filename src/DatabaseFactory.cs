@@ -108,7 +108,7 @@ namespace JALNOTIA.DatabaseDocumentatieGenerator.Model
                                 rows.Add(new QueryResultRow
                                 {
                                     TableName = reader["table_name"].ToString(),
-                                    OrdinalPositiion = reader["ordinal_position"].ToString().ToSaveInt(),
+                                    OrdinalPosition = reader["ordinal_position"].ToString().ToSaveInt(),
                                     ColumnName = reader["column_name"].ToString(),
                                     DataType = reader["data_type"].ToString(),
                                     CharacterMaxLength = reader["character_maximum_length"].ToString().ToSaveInt(),

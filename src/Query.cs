@@ -39,7 +39,7 @@ namespace JALNOTIA.DatabaseDocumentatieGenerator.Model
     public class QueryResultRow
     {
         public string TableName { get; set; }
-        public int? OrdinalPositiion { get; set; }
+        public int? OrdinalPosition { get; set; }
         public string ColumnName { get; set; }
         public string DataType { get; set; }
         public int? CharacterMaxLength { get; set; }

@@ -33,7 +33,7 @@ namespace JALNOTIA.DatabaseDocumentatieGenerator.Tests
             var rows = new DatabaseFactory().QueryResult("localhost", _database.Name);
 
             Assert.Equal(new[] { "Product", "Product", "Product", "Product", "sale", "sale", "sale", "sale" }, rows.Select(row => row.TableName));
-            Assert.Equal(new int?[] { null, 1, 2, 3, null, 1, 2, 3 }, rows.Select(row => row.OrdinalPositiion));
+            Assert.Equal(new int?[] { null, 1, 2, 3, null, 1, 2, 3 }, rows.Select(row => row.OrdinalPosition));
             Assert.Equal(new[] { "", "id", "name", "notes", "", "id", "product_id", "sold_on" }, rows.Select(row => row.ColumnName));
             Assert.Equal("Everything on sale.", rows[0].Description);
         }
