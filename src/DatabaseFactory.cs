@@ -103,18 +103,18 @@ namespace JALNOTIA.DatabaseDocumentatieGenerator.Model
                         {
                             while (reader.Read())
                             {
-                                // Null columns become "" through ToString, and ToSaveInt and
-                                // ToSaveBool then turn that into null.
+                                // Null columns become "" through ToString, and ToSafeInt and
+                                // ToSafeBool then turn that into null.
                                 rows.Add(new QueryResultRow
                                 {
                                     TableName = reader["table_name"].ToString(),
-                                    OrdinalPosition = reader["ordinal_position"].ToString().ToSaveInt(),
+                                    OrdinalPosition = reader["ordinal_position"].ToString().ToSafeInt(),
                                     ColumnName = reader["column_name"].ToString(),
                                     DataType = reader["data_type"].ToString(),
-                                    CharacterMaxLength = reader["character_maximum_length"].ToString().ToSaveInt(),
-                                    IsNullable = reader["is_nullable"].ToString().ToSaveBool(),
-                                    PrimaryKey = reader["primary_key"].ToString().ToSaveBool(),
-                                    ForeignKey = reader["foreign_key"].ToString().ToSaveBool(),
+                                    CharacterMaxLength = reader["character_maximum_length"].ToString().ToSafeInt(),
+                                    IsNullable = reader["is_nullable"].ToString().ToSafeBool(),
+                                    PrimaryKey = reader["primary_key"].ToString().ToSafeBool(),
+                                    ForeignKey = reader["foreign_key"].ToString().ToSafeBool(),
                                     PropertyName = reader["property_name"].ToString(),
                                     Description = reader["description"].ToString()
                                 });

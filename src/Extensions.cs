@@ -15,16 +15,16 @@ namespace JALNOTIA.DatabaseDocumentatieGenerator.Model
         /// <summary>
         /// Returns null for empty or unparseable text instead of throwing.
         /// </summary>
-        public static int? ToSaveInt(this string value)
+        public static int? ToSafeInt(this string value)
         {
             if (string.IsNullOrEmpty(value))
             {
                 return null;
             }
 
-            if (int.TryParse(value, out var toSaveInt))
+            if (int.TryParse(value, out var toSafeInt))
             {
-                return toSaveInt;
+                return toSafeInt;
             }
 
             return null;
@@ -34,7 +34,7 @@ namespace JALNOTIA.DatabaseDocumentatieGenerator.Model
         /// <summary>
         /// Accepts "0"/"1", "no"/"yes" and "true"/"false" in any case; anything else gives null.
         /// </summary>
-        public static bool? ToSaveBool(this string value)
+        public static bool? ToSafeBool(this string value)
         {
             if (string.IsNullOrEmpty(value))
             {
@@ -51,9 +51,9 @@ namespace JALNOTIA.DatabaseDocumentatieGenerator.Model
                 value = "true";
             }
 
-            if (bool.TryParse(value, out var toSaveBool))
+            if (bool.TryParse(value, out var toSafeBool))
             {
-                return toSaveBool;
+                return toSafeBool;
             }
 
             return null;
