@@ -213,9 +213,9 @@ namespace JALNOTIA.DatabaseDocumentatieGenerator.Model
                 GC.Collect();
                 GC.WaitForPendingFinalizers();
 
-                File.Delete(OutputFolder + @"\primary_key.pdf");
-                File.Delete(OutputFolder + @"\foreign_key.pdf");
-                File.Delete(OutputFolder + @"\Logo research institute.pdf");
+                File.Delete(PrimaryKeyImage);
+                File.Delete(ForeignKeyImage);
+                File.Delete(LogoImage);
 
                 // This deletes every PNG in the output folder, not only the cover written by
                 // SaveEmbeddedPictures.
