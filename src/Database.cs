@@ -59,9 +59,7 @@ namespace JALNOTIA.DatabaseDocumentatieGenerator.Model
 
         private void CheckDatabase()
         {
-            var factory = new DatabaseFactory();
-
-            if (!factory.ValidConnection(Server, DatabaseName))
+            if (!_databaseFactory.ValidConnection(Server, DatabaseName))
             {
                 Errors.Add("Cannot make a connection to the database. Please check the server and database name.");
             }
@@ -209,7 +207,7 @@ namespace JALNOTIA.DatabaseDocumentatieGenerator.Model
                             PdfSnippets.AddTitleToToc(tocSection, tableName, OutlineLevel.Level2);
 
                             
-                            PdfSnippets.AddTableDiagramPdf(document.LastSection, string.IsNullOrEmpty(tableName)? row.TableName : tableName , configuration);
+                            PdfSnippets.AddTableDiagramPdf(document.LastSection, tableName, configuration);
                             document.LastSection.AddPageBreak();
                         }
 

@@ -470,7 +470,7 @@ namespace JALNOTIA.DatabaseDocumentatieGenerator.Model
                 resized = true;
             }
 
-            if (resized == true)
+            if (resized)
             {
                 if (width > 0)
                 {
