@@ -60,11 +60,11 @@ namespace JALNOTIA.DatabaseDocumentatieGenerator.Model
             var content = new StringBuilder();
 
             var keyField = new StringBuilder();
-            if (row.PrimaryKey != null && (bool) row.PrimaryKey)
+            if (row.PrimaryKey == true)
             {
                 keyField.Append("<img src=\"/sites/jalnotia/ict/DatabaseDocumentatie/site_images/primary_key.png\" style=\"width:15px; margin-left:10px;\" />");
             }
-            else if (row.ForeignKey != null && (bool)row.ForeignKey)
+            else if (row.ForeignKey == true)
             {
                 keyField.Append("<img src=\"/sites/jalnotia/ict/DatabaseDocumentatie/site_images/foreign_key.png\"  style=\"width:15px; margin-left:10px;\"/>");
             }
@@ -74,7 +74,7 @@ namespace JALNOTIA.DatabaseDocumentatieGenerator.Model
             }
 
             var nullField = new StringBuilder();
-            if (row.IsNullable != null && (bool)row.IsNullable)
+            if (row.IsNullable == true)
             {
                 nullField.Append("&#10004;");
             }
